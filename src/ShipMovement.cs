@@ -30,8 +30,7 @@ public class ShipMovement : MonoBehaviour
 
     var velocity = transform.forward * speed;
 
-    // Uses tangent, not arctangent, so large differences near ±π/2·engineDistance blow up.
-    float arctan = Mathf.Tan(difference / engineDistance);
+    float arctan = Mathf.Atan(difference / engineDistance);
 
     var angularVelocity = new Vector3(0, arctan * AngularSpeed, 0);
 
