@@ -1,4 +1,4 @@
-using TeldevanSally;
+using TwinfireSally;
 
 /// <summary>
 /// Freezes the holder while carried and destroys itself on drop.
@@ -9,13 +9,13 @@ public class BlockMovementPickup : Pickup
     {
         // Holder must already be set when Start runs, which PickupHolder does on the same frame as
         // instantiation.
-        Holder.GetComponent<TeldevanCharacterController>().MovementRestrictions = MovementRestrictions.All;
+        Holder.GetComponent<TwinfireCharacterController>().MovementRestrictions = MovementRestrictions.All;
         Holder.PickupDropped += OnPickupDropped;
     }
 
     protected virtual void OnPickupDropped(object sender, PickupDropEventArgs e)
     {
-        Holder.GetComponent<TeldevanCharacterController>().MovementRestrictions = MovementRestrictions.None;
+        Holder.GetComponent<TwinfireCharacterController>().MovementRestrictions = MovementRestrictions.None;
         // Unsubscribes before destroying, so the holder's event keeps no dead handler.
         Holder.PickupDropped -= OnPickupDropped;
         Destroy(gameObject);
