@@ -1,6 +1,8 @@
 using System;
+using TMPro;
 using TwinfireSally;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -71,9 +73,29 @@ public abstract class SceneTest
         return holder;
     }
 
+    protected static void Press(PickupHolder player) =>
+        Rewired.ReInput.players.GetPlayer(player.GetComponent<PlayerInfo>().PlayerId).PressButton("Pickup");
+
+    /// <summary>
+    /// A 300 x 300 map whose cell prefab is an Image with a text child.
+    /// </summary>
+    protected static BingoMap MakeBingoMap(LockoutBingoGenerator generator)
+    {
+        var cell = new GameObject("Cell", typeof(RectTransform), typeof(Image));
+        new GameObject("Text", typeof(RectTransform), typeof(TextMeshProUGUI)).transform.parent = cell.transform;
+        Host.Prefab(cell);
+        var map = new GameObject("Bingo map", typeof(RectTransform), typeof(GridLayoutGroup), typeof(CanvasGroup)).AddComponent<BingoMap>();
+        map.LockoutBingoGenerator = generator;
+        map.MissionStatusPrefab = cell.transform;
+        map.Spacing = new Vector2(0.02f, 0.04f);
+        ((RectTransform)map.transform).sizeDelta = new Vector2(300, 600);
+        return map;
+    }
+
     protected static T MakePickupPrefab<T>(string name) where T : Pickup
     {
         var pickup = Make<T>(name);
+        pickup.gameObject.tag = name;
         pickup.gameObject.layer = LayerMask.NameToLayer("Pickups");
         pickup.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
         pickup.gameObject.AddComponent<Rigidbody>();
