@@ -31,7 +31,6 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             Input.device.Advance();
             Rewired.ReInput.players.Advance();
 
@@ -98,7 +97,6 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.time = 0;
             Time.deltaTime = 0;
-            Time.frameCount = 0;
             Input.device = new Device<KeyCode>();
             Input.mousePosition = default;
             Rewired.ReInput.players = new Rewired.PlayerManager();
@@ -202,7 +200,6 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug

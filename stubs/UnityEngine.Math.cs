@@ -124,10 +124,6 @@ namespace UnityEngine
 
     public struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
     }
 
     public struct Rect
