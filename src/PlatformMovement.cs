@@ -24,7 +24,6 @@ public class PlatformMovement : MonoBehaviour
         camRight.y = 0;
         camRight.Normalize();
         Vector3 movement = inputVector.x * camRight + inputVector.z * camForward;
-        // Translate runs once per frame with no deltaTime, so the speed depends on frame rate.
-        transform.parent.transform.Translate(movement);
+        transform.parent.transform.Translate(movement * MovementSpeed * Time.deltaTime);
     }
 }

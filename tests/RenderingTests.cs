@@ -90,16 +90,18 @@ public class RenderingTests : SceneTest
         camera.gameObject.tag = "MainCamera";
         camera.transform.rotation = Quaternion.Euler(30, 90, 0);
         var platform = new GameObject("Platform");
-        Make<PlatformMovement>("Controls").transform.parent = platform.transform;
+        var controls = Make<PlatformMovement>("Controls");
+        controls.transform.parent = platform.transform;
         Frames(1);
 
         Input.SetAxis("Vertical", 1);
         Frames(1);
-        Assert.Equal(new Vector3(1, 0, 0).ToString(), platform.transform.position.ToString());
+        Assert.Equal(new Vector3(0.02f, 0, 0).ToString(), platform.transform.position.ToString());
         Input.SetAxis("Vertical", 0);
         Input.SetAxis("Horizontal", 1);
+        controls.MovementSpeed = 50;
         Frames(1);
-        Assert.Equal(new Vector3(1, 0, -1).ToString(), platform.transform.position.ToString());
+        Assert.Equal(new Vector3(0.02f, 0, -1).ToString(), platform.transform.position.ToString());
     }
 
     [Fact]
