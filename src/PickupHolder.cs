@@ -78,7 +78,7 @@ public class PickupHolder : MonoBehaviour
 
                 if (rb != null)
                 {
-                    pickup.gameObject.layer = LayerMask.NameToLayer("Pickups");
+                    pickup.gameObject.layer = LayerMask.NameToLayer(this.PickupLayer);
                     // Position unfrozen so it falls again, rotation stays frozen.
                     rb.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
                 }

@@ -79,7 +79,7 @@ public class ReverseCarryPickup : Pickup
     this.holderCharacterController.DoRotations = true;
 
     // Return reverse lever to pickups layer
-    this.reverseLever.gameObject.layer = LayerMask.NameToLayer("Pickups");
+    this.reverseLever.gameObject.layer = LayerMask.NameToLayer(this.Holder.PickupLayer);
 
     // The carried copy exists only while held; the lever itself stays in the scene.
     Destroy(gameObject);
