@@ -7,9 +7,11 @@ using System.Linq;
 /// </summary>
 public static class RandomEnumerableExtensions
 {
+    private static readonly Random random = new Random();
+
     public static T RandomElement<T>(this IEnumerable<T> enumerable)
     {
-        return RandomElementUsing<T>(enumerable, new Random());
+        return RandomElementUsing<T>(enumerable, random);
     }
 
     public static T RandomElementUsing<T>(this IEnumerable<T> enumerable, Random rand)
@@ -21,7 +23,7 @@ public static class RandomEnumerableExtensions
 
     public static int RandomElementIndex<T>(this IEnumerable<T> enumerable)
     {
-        return RandomElementIndexUsing<T>(enumerable, new Random());
+        return RandomElementIndexUsing<T>(enumerable, random);
     }
 
     /// <summary>
