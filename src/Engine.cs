@@ -96,7 +96,7 @@ public class Engine : MonoBehaviour
     {
       (sender as PickupHolder).PickupDropped -= this.PickupHolder_PickupDropped;
       this.InsertCoal();
-      Destroy((e.DroppedPickup as CoalPickup).gameObject);
+      Destroy(coalPickup.gameObject);
     }
   }
 }
