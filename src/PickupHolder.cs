@@ -33,9 +33,7 @@ public class PickupHolder : MonoBehaviour
         {
             if (pickup == null)
             {
-                // The local copy shadows the field and holds the layer index rather than the layer
-                // name.
-                int PickupLayer = LayerMask.NameToLayer(this.PickupLayer);
+                int pickupLayer = LayerMask.NameToLayer(this.PickupLayer);
                 // A zero-distance cast only tests what overlaps the holder's own box right now, so
                 // nothing ahead of the player is reached.
                 RaycastHit[] hits = Physics.BoxCastAll(boxCollider.bounds.center, boxCollider.bounds.size / 2f, transform.forward, transform.rotation, 0);
@@ -46,7 +44,7 @@ public class PickupHolder : MonoBehaviour
                     // subclasses that spawn a replacement.
                     Pickup p = hit.collider.gameObject?.GetComponentInParent<Pickup>();
 
-                    if (p != null && p.gameObject.layer == PickupLayer && !p.IsPickedUp)
+                    if (p != null && p.gameObject.layer == pickupLayer && !p.IsPickedUp)
                     {
                         pickup = p.GetPickup();
                         pickup.Holder = this;
